@@ -70,7 +70,7 @@ namespace JwtGenerator
 
             if (!string.IsNullOrEmpty(arguments.JwtTokenid)) {
 
-                Guid tokenGuid = Guid.NewGuid();
+                Guid tokenGuid;
                 if (Guid.TryParse(arguments.JwtTokenid, out tokenGuid))
                 {
                     jwt.JwtTokenid = tokenGuid.ToString();
@@ -196,7 +196,7 @@ namespace JwtGenerator
         public SortedList<string, string> JwtCustomClaims { set; get;  }
         public string JwtCustomClaimsList {
             set {
-                var claims_tmp = value.Split('|'); ;
+                var claims_tmp = value.Split('|');
                 JwtCustomClaims = new SortedList<string, string>();
 
                 foreach (var claim_tmp in claims_tmp) {
